@@ -387,9 +387,9 @@ public class CoreControlBase : IBaseJob
 
 
     /// <summary>
-    /// Adds double-click expand and collapse, silent row deletion, fixed row-layout sizing, and
-    /// fixed colours for child bands. Each call adds another handler, so styling the same grid
-    /// twice doubles the handlers.
+    /// Adds double-click expand and collapse, silent row deletion, arrow-key navigation, fixed
+    /// row-layout sizing, and fixed colours for child bands. Each call adds another handler, so
+    /// styling the same grid twice doubles the handlers.
     /// </summary>
     private void setUltraGridEvent(UltraGrid grid)
     {
@@ -404,6 +404,7 @@ public class CoreControlBase : IBaseJob
         try
         {
             grid.BeforeRowsDeleted += new BeforeRowsDeletedEventHandler(grid_BeforeRowsDeleted);
+            grid.KeyDown += new KeyEventHandler(grid_KeyDown);
         }catch{}
 
 
@@ -535,8 +536,7 @@ public class CoreControlBase : IBaseJob
 
     /// <summary>
     /// Moves the active cell one step with the arrow keys and enters edit mode. Left and right
-    /// follow each column's row-layout OriginX rather than the column index. This handler is never
-    /// attached in setUltraGridEvent.
+    /// follow each column's row-layout OriginX rather than the column index.
     /// </summary>
     private void grid_KeyDown(object sender, KeyEventArgs e)
     {
