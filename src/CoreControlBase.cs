@@ -758,7 +758,7 @@ public class CoreControlBase : IBaseJob
                     dropDownItems.ValueListItems.Add(pair.Key, pair.Value);
                 }
                 //设置该列使用上面的ValueList
-                gridValueLists.DisplayLayout.Bands[0].Columns[columnName].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.Edit;
+                gridValueLists.DisplayLayout.Bands[0].Columns[columnName].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.DropDownList;
                 gridValueLists.DisplayLayout.Bands[0].Columns[columnName].ValueList = gridValueLists.DisplayLayout.ValueLists[columnName];
 
             }

@@ -22,7 +22,7 @@ namespace Infragistics.Win.UltraWinGrid
     public enum ColumnStyle
     {
         Default,
-        Edit
+        DropDownList
     }
 
     /// <summary>

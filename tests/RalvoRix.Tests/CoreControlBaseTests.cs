@@ -301,7 +301,7 @@ namespace RalvoRix.Tests
 
             UltraGridColumn column = grid.DisplayLayout.Bands[0].Columns["C"];
             Assert.Same(grid.DisplayLayout.ValueLists["C"], column.ValueList);
-            Assert.Equal(Infragistics.Win.UltraWinGrid.ColumnStyle.Edit, column.Style);
+            Assert.Equal(Infragistics.Win.UltraWinGrid.ColumnStyle.DropDownList, column.Style);
             Assert.Equal(new object[] { "1", "2" }, column.ValueList.ValueListItems.Keys.ToArray());
             Assert.Equal("Two", column.ValueList.ValueListItems["2"]);
         }
