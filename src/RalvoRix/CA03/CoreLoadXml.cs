@@ -37,7 +37,7 @@ namespace RalvoRix.CA03
                 CoreWriteLogFileBase.WriteLog(ex.Message, "", "样式错误", LogInfoLevel.Error);
             }
 
-            int intControlIndex = 0;
+            int intControlIndex = -1;
 
             //XML最少加载两个根路径样式
             if (doc.ChildNodes.Count < 2)
@@ -60,7 +60,7 @@ namespace RalvoRix.CA03
 
 
             //判断控制样式下是否有有效数据
-            if (intControlIndex==0)
+            if (intControlIndex==-1)
             {
                 return nameValue;
             }
