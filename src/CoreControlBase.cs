@@ -129,8 +129,7 @@ public class CoreControlBase : IBaseJob
         // applied, because the type name is usually the application's own subclass.
         if (type.IsSubclassOf(typeof(Form)) || type.IsSubclassOf(typeof(UserControl)))
         {
-            var propertys = type.GetProperties();
-            foreach (PropertyInfo p in propertys)
+            foreach (PropertyInfo p in type.GetProperties())
             {
                 if (nameValueDefault.ContainsKey(p.Name))
                 {
@@ -151,8 +150,7 @@ public class CoreControlBase : IBaseJob
         }
         else if (type.Assembly.FullName.Contains("System.Windows.Forms"))
         {
-            var propertys = type.GetProperties();
-            foreach (PropertyInfo p in propertys)
+            foreach (PropertyInfo p in type.GetProperties())
             {
                 if (nameValueDefault.ContainsKey(p.Name))
                 {
@@ -226,7 +224,6 @@ public class CoreControlBase : IBaseJob
                             string[] attributes = pv.Key.Split('.');
 
                             PropertyInfo propertyInfo = type.GetProperty(attributes[0]);
-                            object Object = propertyInfo.GetValue(obj, null);
                             getPropertyInfo(obj, propertyInfo, attributes, 1, pv.Key, pv.Value, nameValue);
 
                         }
@@ -242,7 +239,7 @@ public class CoreControlBase : IBaseJob
                     // setup.
                     if (!iscardview)
                     {
-                        setUltraGridEvent(obj as UltraGrid);
+                        setUltraGridEvent(ultraGrid);
                     }
                     
 
@@ -263,7 +260,6 @@ public class CoreControlBase : IBaseJob
                         string[] attributes = pv.Key.Split('.');
 
                         PropertyInfo propertyInfo = type.GetProperty(attributes[0]);
-                        object Object = propertyInfo.GetValue(obj, null);
                         getPropertyInfo(obj, propertyInfo, attributes, 1, pv.Key, pv.Value, nameValue);
 
                     }
@@ -305,8 +301,7 @@ public class CoreControlBase : IBaseJob
 
 
 
-        System.Type ntype = propertyInfo.PropertyType;
-        PropertyInfo nextPropertyInfo = ntype.GetProperty(attributes[i]);
+        PropertyInfo nextPropertyInfo = propertyInfo.PropertyType.GetProperty(attributes[i]);
         // Intermediate objects are read, not replaced, so the path only works where the getter
         // returns a live reference object. Setting through a struct value would change a copy.
         object Object = propertyInfo.GetValue(obj, null);
@@ -323,7 +318,7 @@ public class CoreControlBase : IBaseJob
     private object ConvertObject(Type type, object objValue)
     {
         //判断使用的是什么类型的属性
-        switch (type.FullName.ToString())
+        switch (type.FullName)
         {
             case "System.Drawing.Color":
                 Color colorTmp;

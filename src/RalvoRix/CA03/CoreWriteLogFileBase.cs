@@ -122,8 +122,7 @@ namespace RalvoRix.CA03
         /// </summary>
         public static void WriteLog(string message, string UserID, string codeInfo, LogInfoLevel level)
         {
-            CoreWriteLogFileBase rewrite = new CoreWriteLogFileBase();
-            rewrite.WriteLog(message, level, UserID, codeInfo);
+            new CoreWriteLogFileBase().WriteLog(message, level, UserID, codeInfo);
         }
     }
 }
