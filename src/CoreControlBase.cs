@@ -224,7 +224,7 @@ public class CoreControlBase : IBaseJob
                             string[] attributes = pv.Key.Split('.');
 
                             PropertyInfo propertyInfo = type.GetProperty(attributes[0]);
-                            getPropertyInfo(obj, propertyInfo, attributes, 1, pv.Key, pv.Value, nameValue);
+                            setPropertyPathValue(obj, propertyInfo, attributes, 1, pv.Key, pv.Value, nameValue);
 
                         }
                         catch (Exception ex)
@@ -260,7 +260,7 @@ public class CoreControlBase : IBaseJob
                         string[] attributes = pv.Key.Split('.');
 
                         PropertyInfo propertyInfo = type.GetProperty(attributes[0]);
-                        getPropertyInfo(obj, propertyInfo, attributes, 1, pv.Key, pv.Value, nameValue);
+                        setPropertyPathValue(obj, propertyInfo, attributes, 1, pv.Key, pv.Value, nameValue);
 
                     }
                     catch (Exception ex)
@@ -287,7 +287,7 @@ public class CoreControlBase : IBaseJob
     /// value is set once i reaches the end. For "A.B.C" it reads A, then B on A's value, and sets C
     /// on that object. The objValue parameter is not used; the value is re-read from nv[pkey].
     /// </summary>
-    private void getPropertyInfo(object obj, PropertyInfo propertyInfo, string[] attributes, int i, string pkey, object objValue, Dictionary<String, object> nv)
+    private void setPropertyPathValue(object obj, PropertyInfo propertyInfo, string[] attributes, int i, string pkey, object objValue, Dictionary<String, object> nv)
     {
 
         if (i == attributes.Length)
@@ -304,11 +304,11 @@ public class CoreControlBase : IBaseJob
         PropertyInfo nextPropertyInfo = propertyInfo.PropertyType.GetProperty(attributes[i]);
         // Intermediate objects are read, not replaced, so the path only works where the getter
         // returns a live reference object. Setting through a struct value would change a copy.
-        object Object = propertyInfo.GetValue(obj, null);
+        object propertyValue = propertyInfo.GetValue(obj, null);
         i++;
 
 
-        getPropertyInfo(Object, nextPropertyInfo, attributes, i, pkey, objValue, nv);
+        setPropertyPathValue(propertyValue, nextPropertyInfo, attributes, i, pkey, objValue, nv);
 
 
 
@@ -544,7 +544,7 @@ public class CoreControlBase : IBaseJob
                 UltraGridCell cCell = ultraGrid.ActiveCell;
                 if (null != cCell)
                 {
-                    bool isChage = false;
+                    bool isChanged = false;
                     int introw = cCell.Row.Index;
                     int intcol = cCell.Column.Index;
                     if (e.KeyCode == Keys.Up)
@@ -552,7 +552,7 @@ public class CoreControlBase : IBaseJob
                         introw--;
                         // There is no wrap to the previous parent row, so moving up from row 0
                         // does nothing.
-                        if (introw >= 0) { isChage = true; }
+                        if (introw >= 0) { isChanged = true; }
                     }
                     else if (e.KeyCode == Keys.Down)
                     {
@@ -561,7 +561,7 @@ public class CoreControlBase : IBaseJob
                         {
                             if (introw <= ultraGrid.Rows.Count - 1)
                             {
-                                isChage = true;
+                                isChanged = true;
                             }
                         }
                         else
@@ -570,7 +570,7 @@ public class CoreControlBase : IBaseJob
                             // parent row, not by all rows in the band.
                             if (introw <= cCell.Row.ParentRow.ChildBands[cCell.Band.Key].Rows.Count - 1)
                             {
-                                isChage = true;
+                                isChanged = true;
                             }
                         }
                     }
@@ -596,7 +596,7 @@ public class CoreControlBase : IBaseJob
                         // is still below the current cell's.
                         if (GetHashtableMaxKeyValue(ht, out intcol))
                         {
-                            isChage = true;
+                            isChanged = true;
                         }
                     }
                     else if (e.KeyCode == Keys.Right)
@@ -616,10 +616,10 @@ public class CoreControlBase : IBaseJob
                         }
                         if (GetHashtableMinKeyValue(ht, out intcol))
                         {
-                            isChage = true;
+                            isChanged = true;
                         }
                     }
-                    if (isChage)
+                    if (isChanged)
                     {
                         if (0 == cCell.Band.Index)
                         {

@@ -81,13 +81,13 @@ namespace RalvoRix.CA03
                 }
 
                 Dictionary<string, object> items = new Dictionary<string, object>();
-                string sytleType = childNode.Name;
+                string styleType = childNode.Name;
                 foreach (XmlNode itemNode in childNode.ChildNodes)
                 {
                     string key = itemNode.Name;
 
                     //如果是NotLoadWin,则进行赋值
-                    if (sytleType == "NotLoadedSyleWin")
+                    if (styleType == "NotLoadedSyleWin")
                     {
                         if (!NotLoadWin.Contains(key))
                         {
@@ -119,19 +119,19 @@ namespace RalvoRix.CA03
                 //角色类型下是否有属性
                 try
                 {
-                    if (sytleType != "NotLoadedSyleWin")
+                    if (styleType != "NotLoadedSyleWin")
                     {
                         if (items.Count > 0)
                         {
                             // Sections with no usable items are dropped. A repeated section name
                             // throws on Add and is logged, so only the first occurrence counts.
-                            nameValue.Add(sytleType, items);
+                            nameValue.Add(styleType, items);
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    CoreWriteLogFileBase.WriteLog("添加项：" + sytleType + "时" + ex.Message, "", "样式错误", LogInfoLevel.Error);
+                    CoreWriteLogFileBase.WriteLog("添加项：" + styleType + "时" + ex.Message, "", "样式错误", LogInfoLevel.Error);
                 }
 
 
