@@ -17,11 +17,11 @@ using System.Drawing;
 /// </summary>
 public class CoreControlBase : IBaseJob
 {
-		/// <summary>
-		/// Maps a control type name, or "Default", to property name/value pairs. It is replaced on
-		/// every SetControlStyle call.
-		/// </summary>
-		private Dictionary<string, Dictionary<string, object>> ControlStyle = new Dictionary<string, Dictionary<string, object>>();
+    /// <summary>
+    /// Maps a control type name, or "Default", to property name/value pairs. It is replaced on
+    /// every SetControlStyle call.
+    /// </summary>
+    private Dictionary<string, Dictionary<string, object>> ControlStyle = new Dictionary<string, Dictionary<string, object>>();
 
     Queue<string> _privateQueue;  
     /// <summary>  

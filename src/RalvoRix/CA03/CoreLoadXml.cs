@@ -11,7 +11,7 @@ namespace RalvoRix.CA03
     /// </summary>
     public class CoreLoadXml
     {
-         	public static ArrayList NotLoadWin = new ArrayList();
+        public static ArrayList NotLoadWin = new ArrayList();
 
         /// <summary>
         /// 加载样式XML
